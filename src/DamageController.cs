@@ -10,6 +10,7 @@ public class DamageController : MonoBehaviour
     {
         // Overrides any inspector value with a MeshRenderer found on this object or a parent.
         bulletMesh = GetComponentInParent<MeshRenderer>();
+        gm = FindObjectOfType<GameManager>();
     }
 
     void OnTriggerEnter(Collider other)

@@ -5,8 +5,8 @@ public class GameManager : MonoBehaviour
 {
     public GameObject startMenu, controlsMenu, healthSystem, gameOverScreen, missionCompleteScreen;
     public AudioSource gameMenu, gameMusic, attackSFX, doorSFX, alertSFX, bulletFireSFX;
-    private HealthCounter heartControl;
-    private DamageController damage;
+    [SerializeField] private HealthCounter heartControl;
+    [SerializeField] private DamageController damage;
     
     void Start()
     {
