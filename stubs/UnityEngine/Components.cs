@@ -48,11 +48,13 @@ namespace UnityEngine
         // One axis at a time; a step that would run into a solid collider it was not already in is held back.
         public void Move(Vector3 motion)
         {
+            var inside = Solids();
             foreach (var step in new[] { new Vector3(motion.x, 0, 0), new Vector3(0, motion.y, 0), new Vector3(0, 0, motion.z) })
             {
-                var before = Solids();
                 transform.position += step;
-                if (Solids().Except(before).Any()) transform.position -= step;
+                var after = Solids();
+                if (after.Except(inside).Any()) transform.position -= step;
+                else inside = after;
             }
         }
 
