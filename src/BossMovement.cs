@@ -5,6 +5,7 @@ public class BossMovement : MonoBehaviour
 {
     private Animator bossAnim;
     public Transform targetObject;
+    private bool isCycling;
 
     void Start()
     {
@@ -14,15 +15,20 @@ public class BossMovement : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Starts a new rotation chain every frame, so many chains overlap, each setting the same
-        // animator flags on its own 4s, 1s, 4s, 1s schedule.
-        StartCoroutine(BossRotating());
+        // Starts a rotation chain only once the last one has ended, so one 4s, 1s, 4s, 1s cycle
+        // runs at a time.
+        if (!isCycling)
+        {
+            isCycling = true;
+            StartCoroutine(BossRotating());
+        }
     }
 
     private IEnumerator BossFirstIdle()
     {
         yield return new WaitForSeconds(1f);
         bossAnim.SetBool("isRotatingAgain", false);
+        isCycling = false;
     }
     /// <summary>
     /// Each step sets a flag and starts the next, so the cycle is rotate, face opposite, rotate

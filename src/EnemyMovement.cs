@@ -109,7 +109,7 @@ public class EnemyMovement : MonoBehaviour
         if(col.gameObject.name == "Player")
         {
             // Touching the player calls GameOverScreen, which only ends the game if health is
-            // already 0.
+            // already 0 or below.
             gm.GameOverScreen();
         }
         

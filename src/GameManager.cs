@@ -52,8 +52,8 @@ public class GameManager : MonoBehaviour
 
     public void GameOverScreen()
     {
-        // Only an exact 0 ends the game, so health that drops below 0 never shows this screen.
-        if(heartControl.playerHealth == 0)
+        // Health at or below 0 ends the game.
+        if(heartControl.playerHealth <= 0)
         {
             Time.timeScale = 0f;
             healthSystem.SetActive(false);

@@ -42,20 +42,18 @@ public class ThirdPersonController : MonoBehaviour
             transform.rotation = Quaternion.Euler(0f, angle, 0f);
             Vector3 moveDirection = Quaternion.Euler(0f, targetAngle, 0f) * Vector3.forward;
             controller.Move(moveDirection.normalized * speed * Time.deltaTime);
-
-            if(Input.GetButtonDown("Jump") && isGrounded)
-            {
-                // Launch speed from v = sqrt(-2gh): height 3 with gravity -19.62 gives about
-                // 10.85.
-                velocity.y = Mathf.Sqrt(jumpHeight * -2f * gravity);
-            }
-
-            // Gravity and jumping run only while there is movement input, so standing still
-            // applies no vertical motion.
-            velocity.y += gravity * Time.deltaTime;
-            controller.Move(velocity * Time.deltaTime);
-        
         }
+
+        if(Input.GetButtonDown("Jump") && isGrounded)
+        {
+            // Launch speed from v = sqrt(-2gh): height 3 with gravity -19.62 gives about
+            // 10.85.
+            velocity.y = Mathf.Sqrt(jumpHeight * -2f * gravity);
+        }
+
+        // Gravity and jumping run every frame, with or without movement input.
+        velocity.y += gravity * Time.deltaTime;
+        controller.Move(velocity * Time.deltaTime);
         
          // Holding C crouches at speed 3; releasing restores 12, overwriting any inspector value
          // of speed.

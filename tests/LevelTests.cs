@@ -114,7 +114,6 @@ public class LevelTests
     public void JumpLaunchesOnlyWhenTheGroundCheckTouchesGround()
     {
         Begin();
-        Input.axes["Vertical"] = 1;
         Put(Level.player, 0, 5, -5);
         Input.buttonsDown.Add("Jump");
         Engine.Frame();
@@ -225,7 +224,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void GuardTouchEndsTheGameOnlyAtZeroHealth()
+    public void GuardTouchEndsTheGameOnlyWithoutHealth()
     {
         Begin();
         var player = Level.player.transform.position;
@@ -235,7 +234,7 @@ public class LevelTests
 
         Put(Level.guard, 0, 0, 10);
         Engine.Frame();
-        Level.health.playerHealth = 0;
+        Level.health.playerHealth = -1;
         Put(Level.guard, player);
         Engine.Frame();
         Assert.Equal(0, Time.timeScale);
@@ -288,7 +287,9 @@ public class LevelTests
         Run(4);
         Assert.True(boss.GetBool("isRotatingAgain"));
         Run(1);
-        Assert.False(boss.GetBool("isRotatingAgain"));
+        Assert.False(boss.GetBool("isRotatingAgain") || boss.GetBool("isFacingOpposite"));
+        Run(4);
+        Assert.True(boss.GetBool("isRotating"));
 
         var look = Level.bossSight.GetComponent<BossLineOfSight>();
         Put(Level.player, Level.bossSight.transform.position);
