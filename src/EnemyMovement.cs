@@ -61,7 +61,7 @@ public class EnemyMovement : MonoBehaviour
         groundDeltaPosition.y = Vector3.Dot(transform.forward, worldDeltaPosition);
         // Skips the divide when the frame time is near zero, for example while timeScale is 0 in
         // menus.
-        velocity = (Time.deltaTime > 0.00001f) ? groundDeltaPosition / Time.deltaTime : velocity = Vector2.zero;
+        velocity = (Time.deltaTime > 0.00001f) ? groundDeltaPosition / Time.deltaTime : Vector2.zero;
 
 
         // Requires both real motion and distance beyond the agent radius, so a guard standing at
