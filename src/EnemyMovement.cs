@@ -2,12 +2,12 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.AI;
 
-[RequireComponent(typeof(UnityEngine.AI.NavMeshAgent))]
+[RequireComponent(typeof(NavMeshAgent))]
 
 public class EnemyMovement : MonoBehaviour
 {
     public GameManager gm;
-    private UnityEngine.AI.NavMeshAgent enemyNav;
+    private NavMeshAgent enemyNav;
     private Vector2 velocity = Vector2.zero;
     private Vector3 destination, worldDeltaPosition;
     private Vector2 groundDeltaPosition;
@@ -21,9 +21,9 @@ public class EnemyMovement : MonoBehaviour
     
     void Start()
     {
-        enemyAnim = GetComponent<UnityEngine.Animator>();
+        enemyAnim = GetComponent<Animator>();
         
-        enemyNav = GetComponent<UnityEngine.AI.NavMeshAgent>();
+        enemyNav = GetComponent<NavMeshAgent>();
         // The agent only plans; OnAnimatorMove copies nextPosition onto the transform each frame.
         enemyNav.updatePosition = false;//Prevents the agent and the object from distorting 
         
